@@ -373,6 +373,7 @@ public abstract class Character : MonoBehaviour
                 property.accuracy = accuracy;
             }
             property.time = Time.time;
+            property.reiterationTime.Start();
             // The caller builds a new iterator every time. It is started only when none is
             // running; otherwise it is discarded.
             if (property.process == null)

@@ -100,20 +100,20 @@ public abstract class NpcCharacter : Character {
 	}
 
 	/// <summary>
-	/// Only the Enter event is handled; isAttack chooses between starting and stopping the attack.
+	/// Only the AttackRight event is handled; isAttack chooses between starting and stopping the attack.
 	/// </summary>
 	public override void AttackEvent (bool isAttack, int attackEvent) {
 
         CharacterAnimator.AttackEvent e = (CharacterAnimator.AttackEvent)attackEvent;
 		if ( isAttack ) {
 			switch ( e ) {
-			case CharacterAnimator.AttackEvent.Enter:
+			case CharacterAnimator.AttackEvent.AttackRight:
 				AttackStart ();
 				break;
 			}
 		} else {
 			switch ( e ) {
-			case CharacterAnimator.AttackEvent.Enter:
+			case CharacterAnimator.AttackEvent.AttackRight:
 				AttackStop ();
 				break;
 			}

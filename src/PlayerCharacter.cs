@@ -398,7 +398,7 @@ public class PlayerCharacter : Character
 
         if(isAttack)
         {
-            if(index == CharacterAnimator.AttackEvent.Attack)
+            if(index == CharacterAnimator.AttackEvent.AttackRight)
             {
                 Attack(playerParts.WeaponRight);
             }
@@ -409,7 +409,7 @@ public class PlayerCharacter : Character
         }
         else
         {
-            if(index == CharacterAnimator.AttackEvent.Attack)
+            if(index == CharacterAnimator.AttackEvent.AttackRight)
             {
                 AttackStop(playerParts.WeaponRight);
             }

@@ -1,0 +1,7 @@
+// Stand-in for the engine's MeshRenderer (UnityEngine): a Renderer of a static mesh.
+namespace UnityEngine
+{
+    public class MeshRenderer : Renderer
+    {
+    }
+}
