@@ -130,7 +130,7 @@ public static class Scenes
         GameObject go = Body(name, "Enemy", 0.5f);
         go.AddComponent<CharacterParts>();
         go.AddComponent<NavMeshAgent>().stoppingDistance = stoppingDistance;
-        go.AddComponent<TAI>();
+        go.AddComponent<TAI>().moveSpeedOffset = 2f;
         go.AddComponent<EnemyDeadDestroy>();
         return go.AddComponent<T>();
     }

@@ -24,7 +24,7 @@ public class Thumb
         PlayerCharacter player = playerMgr.alternativeCharacter != null ? playerMgr.alternativeCharacter : playerMgr.playerCharacter;
 
         time += Scenes.step;
-        joystick.moveJoystick.Position = new Vector2(Mathf.Cos(time * 0.4f), Mathf.Sin(time * 0.4f)) * 0.8f;
+        joystick.moveJoystick.Position = new Vector2(Mathf.Cos(time * 0.4f), Mathf.Sin(time * 0.4f)) * 0.4f;
 
         NpcCharacter target = null;
         foreach (NpcCharacter enemy in EnemyMgr.AreaFindEnemys(player.transform.position, 15f, false))

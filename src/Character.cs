@@ -150,6 +150,8 @@ public abstract class Character : MonoBehaviour
         // Drains ten times faster than real time, so a Slow of durationTime 5 lasts about 0.5 s.
         if (slowTime > 0f) slowTime -= Time.deltaTime * 10f;
         else slowTime = 0f;
+        // A timed Slow ends once its time has run out, unless a slow zone still holds it.
+        if (slowTime == 0f && (currentDebuffs & Debuff.Slow) != 0) SlowCheck();
 
         audioSource.pitch = Time.timeScale;
         audioSource.volume = NGUITools.soundVolume;
@@ -493,7 +495,9 @@ public abstract class Character : MonoBehaviour
 
     public void DebuffClearAll()
     {
-        DebuffClear(Debuff.None);
+        DebuffClear(~Debuff.None);
+        // Stopping the freezing process skips its own speed restore.
+        targetAmimSlow = 1f;
         ResetProperty(blazeProperty);
         ResetProperty(freezingProperty);
         ResetProperty(poisonProperty);
