@@ -223,6 +223,7 @@ public static class Scenes
             npc.fragment = new GameObject("Blast").AddComponent<EffectBoomerExplosion>().gameObject;
             GameObject dead = new GameObject("Pieces");
             dead.AddComponent<Animation>();
+            dead.AddComponent<CharacterDeadEffect>();
             Node("Piece", dead, Vector3.zero).AddComponent<MeshRenderer>();
             npc.deadEffect = dead;
             npc.explosionSound = "Zombie_boomer_explosion";

@@ -111,7 +111,8 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr>
     {
         if (GameDataMgr.currentLoadLevel != GameDataMgr.Scene.Ingame) return;
 
-        var saveEnemyInfo = GameDataMgr.ingameData.enemyInfo;
+        // A fresh record each save: a pause save before the quit save would otherwise be added to.
+        var saveEnemyInfo = GameDataMgr.ingameData.enemyInfo = new GameDataMgr.IngameEnemyInfo();
         for (int i = 0; i < enemyList.Count; i++)
         {
             var enemy = enemyList[i];

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the attack hit tests. Only a Character whose GameObject tag is one of hitTags counts
-/// as a target; onEnter and then onHit are called for it.
+/// as a target; onHit and then onEnter are called for it.
 /// </summary>
 public class HitCollider : MonoBehaviour
 {
@@ -32,13 +32,14 @@ public class HitCollider : MonoBehaviour
 
     protected void HitTarget(Character target, int penetrationCount)
     {
-        if (onEnter != null)
-        {
-            onEnter(target);
-        }
+        // The hit lands before onEnter: a knockback there makes the target invincible at once.
         if (onHit != null)
         {
             onHit(this, target, penetrationCount);
+        }
+        if (onEnter != null)
+        {
+            onEnter(target);
         }
     }
 

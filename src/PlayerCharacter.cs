@@ -620,7 +620,7 @@ public class PlayerCharacter : Character
             case "drop001":
             case "drop002":
             case "drop003":
-                Health += (int)(MaxHealth * (itemInfo.value[0] * 0.01f));
+                Health += Mathf.RoundToInt(MaxHealth * (itemInfo.value[0] * 0.01f));
 
                 if(itemInfo.Id == "drop001")
                     effectID = "FX_Item_SmallHeal";
@@ -633,7 +633,7 @@ public class PlayerCharacter : Character
             case "drop005":
             case "drop006":
 
-                Overheat -=  (int)(OverheatMax * (itemInfo.value[0] * 0.01f));
+                Overheat -=  Mathf.RoundToInt(OverheatMax * (itemInfo.value[0] * 0.01f));
 
                 if(itemInfo.Id == "drop004")
                     effectID = "FX_Item_SmallAmmo";

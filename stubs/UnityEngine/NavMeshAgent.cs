@@ -61,12 +61,13 @@ namespace UnityEngine
             Vector3 offset = _destination - transform.position;
             offset.y = 0f;
             float distance = offset.magnitude;
-            float move = Mathf.Min(speed * dt, distance - stoppingDistance);
-            if (move <= 0f)
+            // Whole steps, as the engine's agent: it halts once within stoppingDistance.
+            if (distance <= stoppingDistance || distance == 0f)
             {
                 velocity = Vector3.zero;
                 return;
             }
+            float move = Mathf.Min(speed * dt, distance);
 
             Vector3 direction = offset / distance;
             transform.position += direction * move;
