@@ -41,9 +41,21 @@ public static class Scenes
         // The project's collision matrix: spawn points feel only the characters.
         Physics.IgnoreLayerCollision(Layer("EnemyPoint"), Layer("Plane"));
         RegisterPrefabs();
+        // Scene 0, the game's start, which the restarts load: the logo scene's part, then the lobby.
+        Application.RegisterScene(0, () =>
+        {
+            Logo();
+            Application.LoadLevel((int)GameDataMgr.Scene.Lobby);
+        });
         Application.RegisterScene((int)GameDataMgr.Scene.Lobby, BuildLobby);
         Application.RegisterScene((int)GameDataMgr.Scene.Ingame, BuildIngame);
 
+        Logo();
+        Engine.Step(step);
+    }
+
+    static void Logo()
+    {
         GameDataMgr.currentLoadLevel = GameDataMgr.Scene.Logo;
         SingletonMonoBehaviour<TableMgr>.Instance.LoadTable();
         GameDataMgr.LoadData();
@@ -52,7 +64,6 @@ public static class Scenes
             if (wait > 1000) throw new TimeoutException("The tables did not load.");
             Thread.Sleep(10);
         }
-        Engine.Step(step);
     }
 
     public static void Load(GameDataMgr.Scene scene)

@@ -547,6 +547,11 @@ public abstract class Character : MonoBehaviour
                 SlowCheck();
                 break;
             case Debuff.Fetters: // 일정시간 이동불가 (속도 0)
+                if ((currentDebuffs & debuff) == 0)
+                {
+                    currentDebuffs |= debuff;
+                    StartCoroutine(TimeProcess(debuff, durationTime));
+                }
                 if ((currentDebuffs & Debuff.Stun) == 0) SlowCheck();
                 break;
             case Debuff.Slow: // 일정시간 이동속도와 공격속도 감소
@@ -565,8 +570,7 @@ public abstract class Character : MonoBehaviour
                 }
                 break;
         }
-        // Runs for every case, so Slow and Fetters get their flag even when their block above was
-        // skipped.
+        // Runs for every case, so Slow gets its flag even when its block above was skipped.
         currentDebuffs |= debuff;
     }
 

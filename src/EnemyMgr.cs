@@ -76,7 +76,8 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr>
             }
             nextEnemyCount = enemyInfo.nextEnemyCount;
             enemyCount = enemyInfo.enemyCount;
-            waveCount = enemyInfo.waveCount;
+            // The record holds the 1-based wave being played.
+            waveCount = enemyInfo.waveCount - 1;
             waitingTime = enemyInfo.waitingTime;
             dicEnemyCount = enemyInfo.enemyCounts;
             IngameUIMgr.EnemyKill(enemyCount);
@@ -91,7 +92,7 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr>
 
         enmeyPointMgr = EnemyPointMgr.Create();
 
-        GameDataMgr.ingameData.enemyInfo.waveCount = waveCount;
+        GameDataMgr.ingameData.enemyInfo.waveCount = waveCount + 1;
         GameDataMgr.ingameData.enemyInfo.enemyCount = enemyCount;
 
 
@@ -130,7 +131,7 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr>
 
         saveEnemyInfo.nextEnemyCount = nextEnemyCount;
         saveEnemyInfo.enemyCount = enemyCount;
-        saveEnemyInfo.waveCount = waveCount;
+        saveEnemyInfo.waveCount = waveCount + 1;
         saveEnemyInfo.waitingTime = waitingTime;
         foreach (var iter in maxEnemyCounts)
         {

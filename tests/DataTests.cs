@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
@@ -86,10 +87,18 @@ public class DataTests
     {
         Play.Boot();
         string english = TableMgr.LocalizeString("ljWq");
+        string[] keys = ResourceMgr.GetTable("Localize/LocalizeTable_EN").text.Split('\n').Where(line => line != "").Select(line => line.Split(',')[0]).ToArray();
+        int errors = ErrorCount();
         try
         {
             TableMgr.CurrentLocalize = 0;
             Assert.StartsWith("클라우드", TableMgr.LocalizeString("ljWq"));
+            // Every language's table holds every key of the EN table.
+            for (int i = 0; i < TableMgr.localizeCode.Length; i++)
+            {
+                TableMgr.CurrentLocalize = i;
+                Assert.All(keys, key => Assert.NotEmpty(TableMgr.LocalizeString(key)));
+            }
         }
         finally
         {
@@ -97,6 +106,7 @@ public class DataTests
         }
         Assert.Equal(english, TableMgr.LocalizeString("ljWq"));
         Assert.StartsWith("Cloud data loaded.\n", english);
+        Assert.Equal(errors, ErrorCount());
     }
 
     [Fact]

@@ -56,11 +56,12 @@ public class PlayerTests
         player.SetDebuff(Debuff.Fetters, 0f, 1f);
         Play.Seconds(0.5f);
         Assert.Equal(0f, player.transform.position.z, 3);
-        player.DebuffClear(Debuff.Fetters);
 
         Sticks(new Vector2(0f, 0.25f), Vector2.zero);
-        Play.Seconds(0.5f);
+        Play.Seconds(0.6f);
         Assert.Equal(0f, player.transform.position.z, 3);
+        // Fetters wear off after their time.
+        Assert.Equal(Debuff.None, player.currentDebuffs);
     }
 
     [Fact]
@@ -155,6 +156,8 @@ public class PlayerTests
     public void RecoveryRegrowsHealthEveryFiveSecondsAndSnapsToMax()
     {
         PlayerCharacter player = Stage();
+        // No waves: an enemy reaching the player within the ten seconds would hit it.
+        EnemyMgr.Instance.GameEnd();
         player.SetAbilityLevelUp(2, 2, 2, 0);
         player.Hit(12, HitType.Normal);
         Play.Seconds(4.9f);

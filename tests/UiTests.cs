@@ -86,14 +86,16 @@ public class UiTests
         point.target = target;
         point.offset = new Vector3(0f, 2f, 0f);
         UITargetPosition effect = new GameObject("Effect").AddComponent<UITargetPosition>();
+        effect.transform.position = target.position + Vector3.up;
         effect.target = target;
+        Scenes.Frame();
 
         foreach (Vector3 to in new Vector3[] { new Vector3(2f, 0f, 1f), new Vector3(-4f, 0f, 3f) })
         {
             target.position = to;
             Scenes.Frame();
             Near(to + point.offset, point.transform.position);
-            Near(to, effect.transform.position);
+            Near(to + Vector3.up, effect.transform.position);
         }
     }
 
@@ -135,7 +137,7 @@ public class UiTests
     }
 
     [Fact]
-    public void PlayerDeadWaitsResetTimeAndFadeThenLoadsSceneZero()
+    public void PlayerDeadWaitsResetTimeAndFadeThenLoadsSceneZeroWhichEndsInTheLobby()
     {
         Play.NewStage();
         PlayerDead dead = new GameObject("PlayerDead").AddComponent<PlayerDead>();
@@ -145,7 +147,8 @@ public class UiTests
         Play.Seconds(0.5f);
         Assert.Equal((int)GameDataMgr.Scene.Ingame, Application.loadedLevel);
         Play.Seconds(0.4f);
-        Assert.Equal(0, Application.loadedLevel);
+        Assert.Equal((int)GameDataMgr.Scene.Lobby, Application.loadedLevel);
+        Assert.NotNull(Object.FindObjectOfType<LobbyMain>());
         Play.Seconds(1.2f);
         Assert.Null(Object.FindObjectOfType<UIFadeInOut>());
     }
@@ -199,5 +202,7 @@ public class UiTests
         GameDataMgr.IngameData saved = CustomMathf.DeserializeFromString<GameDataMgr.IngameData>(PlayerPrefs.GetString("IngameData"));
         Assert.Equal(5f, saved.playerInfo.characterPosition.x);
         Assert.Equal(Play.Enemies().Length, saved.enemyInfo.enemyInfos.Count);
+        Assert.Equal(1, saved.enemyInfo.waveCount);
+        Assert.Equal(1, GameDataMgr.ingameData.enemyInfo.waveCount);
     }
 }
