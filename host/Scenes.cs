@@ -33,7 +33,7 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The logo scene's part: tables on their thread, the saved data, then the prefabs and scenes.
+    /// The logo scene's part: the tables, the saved data, then the prefabs and scenes.
     /// </summary>
     public static void Boot(string prefsPath)
     {

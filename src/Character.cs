@@ -189,9 +189,10 @@ public abstract class Character : MonoBehaviour
 
         // knockback move processing
         float checkTime = 0f;
+        Vector3 startPosition = transform.position;
         while (checkTime < 0.5f)
         {
-            rigidbody.MovePosition(Vector3.Lerp(transform.position, transform.position + knockDir * moveLength, checkTime / 0.5f));
+            rigidbody.MovePosition(Vector3.Lerp(startPosition, startPosition + knockDir * moveLength, checkTime / 0.5f));
             checkTime += Time.deltaTime;
             yield return 0;
         }

@@ -64,6 +64,10 @@ public class ContinueGameCount : MonoBehaviour
     {
         NGUITools.SetActive(spBack.gameObject, true);
         NGUITools.SetActive(lbCount.gameObject, true);
+        // An earlier count left the backdrop faded, its collider off and isStart set.
+        spBack.alpha = 1f;
+        spBack.GetComponent<BoxCollider2D>().enabled = true;
+        isStart = false;
         // Each call starts a new coroutine without stopping an earlier one.
         StartCoroutine(Process(countTime));
     }

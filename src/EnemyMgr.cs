@@ -73,6 +73,7 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr>
                 var enemy = CreateEnemy(info.id, info.level, info.tag, info.position.GetVecter3);
                 enemy.transform.eulerAngles = info.rotation.GetVecter3;
                 enemy.DeadCallback = enemy.GetComponent<EnemyDeadDestroy>().EnemyDead;
+                fieldEnemyCount++;
             }
             nextEnemyCount = enemyInfo.nextEnemyCount;
             enemyCount = enemyInfo.enemyCount;
@@ -308,10 +309,9 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr>
         // otherwise every type is refilled up to its totalCount.
         if (fieldEnemyCount > 10)
         {
-            // Throws if id is not in the current wave, such as an enemy left over from an earlier
-            // wave.
-            var countInfo = maxEnemyCounts[id];
-            if (countInfo.info.totalCount > countInfo.count)
+            // An enemy left over from an earlier wave is not in the current one and is not replaced.
+            EnemyCountInfo countInfo;
+            if (maxEnemyCounts.TryGetValue(id, out countInfo) && countInfo.info.totalCount > countInfo.count)
             {
                 SettingEnemy(countInfo.info.enemyId, countInfo.info.level, countInfo.info.tag);
                 countInfo.count++;
@@ -403,8 +403,7 @@ public class EnemyMgr : SingletonMonoBehaviour<EnemyMgr>
                         // 최초 생성 카운드를 만큼 생성
                         for (int j = 0; j < enemyInfo.maxCount; j++)
                         {
-                            // tag here is the Component.tag of this GameObject, not enemyInfo.tag.
-                            SettingEnemy(enemyInfo.enemyId, enemyInfo.level, tag);
+                            SettingEnemy(enemyInfo.enemyId, enemyInfo.level, enemyInfo.tag);
                         }
                     }
                 }

@@ -139,8 +139,8 @@ public class EnemyPointMgr : MonoBehaviour
     {
         Vector3[] pointArray = GetPoints();
 
-        // Throws when every point is occupied, because Random.Range(0, 0) returns 0 on an empty
-        // array.
+        // When every point is occupied, any point will do.
+        if (pointArray.Length == 0) pointArray = enemyPoints.ConvertAll(point => point.transform.position).ToArray();
         return pointArray[Random.Range(0, pointArray.Length)];
     }
     #endregion

@@ -19,8 +19,7 @@ public class IngameOption : MonoBehaviour
     void Start()
     {
         TableMgr tableMgr = TableMgr.Instance;
-        // Starts the table load if needed, but the labels below are set right away, so they depend
-        // on the tables having finished loading already.
+        // Loads the tables if needed before the labels below read them.
         tableMgr.LoadTable();
         lbEffectSound.text = TableMgr.LocalizeString("TNpg");
         lbEffectBackground.text = TableMgr.LocalizeString("LjTH");

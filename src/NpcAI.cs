@@ -146,7 +146,8 @@ public class NpcAI : MonoBehaviour {
 		if  (enmeyPointMgr != null)
 		{
 			// Without an EnemyPointMgr the respawn does nothing, but the timer still resets.
-			transform.position = enmeyPointMgr.GetRandomPoint();
+			// Warped, so the agent moves with the NPC instead of pulling it back.
+			nav.Warp(enmeyPointMgr.GetRandomPoint());
 		}
 	}
 	

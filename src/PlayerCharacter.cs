@@ -156,6 +156,8 @@ public class PlayerCharacter : Character
 		while(MaxHealth > health)
 		{
 			yield return new WaitForSeconds(5f);
+			// No regrowth while dead; a revival refills health and ends the loop.
+			if(isDead) continue;
 
 			health += recovery;
 
@@ -259,7 +261,7 @@ public class PlayerCharacter : Character
                 recovery = ability.GetValue(Ability.Value.Recovery);
                 
                 if(!isRecovery)
-                    StartCoroutine(recoveryProcess);
+                    StartCoroutine(RecoveryProcess());
                 break;
             case Ability.Value.MoveSpeed:
                 // The stat is a percent bonus. A value of 20 gives a multiplier of 1.2.

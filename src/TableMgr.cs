@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.IO;
 using System.Linq;
+using System.Globalization;
 using System.Text.RegularExpressions;
 /// <summary>
 /// 테이블값을 가져오는 함수모음, 게임중 테이블 변경금지 
@@ -105,8 +106,8 @@ public class TableMgr : SingletonMonoBehaviour<TableMgr>
         PublicAbility = 4,
         ShopModelName = 5,
         /// <summary>
-        /// Parsed with Convert.ToSingle, so the cell must hold a number in the current culture's
-        /// format.
+        /// Parsed with Convert.ToSingle in the invariant culture, so the cell writes its decimals
+        /// with a dot.
         /// </summary>
         CoolTime = 6,
     }
@@ -230,22 +231,22 @@ public class TableMgr : SingletonMonoBehaviour<TableMgr>
         {
             return _currentLocalize;
         }
-        // Setting a different value reloads the localize table at once on the calling thread;
-        // setting the same value does nothing.
+        // Setting a different value reloads the localize table once the tables are loaded;
+        // before that the load reads it. Setting the same value does nothing.
         set
         {
             if (_currentLocalize != value)
             {
                 _currentLocalize = value;
-                Instance.LoadLocalize();
+                if (isLoad) Instance.LoadLocalize();
             }
         }
     }
 
     public static float progress { get; private set; }
     /// <summary>
-    /// Set only after every table has loaded on the background thread; lookups before that may find
-    /// null or partly filled dictionaries.
+    /// Set only after every table has loaded; lookups before that may find null or partly filled
+    /// dictionaries.
     /// </summary>
     public static bool isLoad { get; private set; }
 
@@ -483,8 +484,8 @@ public class TableMgr : SingletonMonoBehaviour<TableMgr>
     }
 
     /// <summary>
-    /// Runs on a worker thread started by LoadTable, so the Resources and Debug calls made here
-    /// happen off the main thread.
+    /// Runs on the thread that calls LoadTable, as the Resources calls made here must be made on
+    /// the main thread.
     /// </summary>
     void LoadingTable()
     {
@@ -590,7 +591,7 @@ public class TableMgr : SingletonMonoBehaviour<TableMgr>
             data.InnateAbility          = CustomMathf.SplitCsvLine<string>(node[(int)SkillColum.InnateAbility], false, string.Empty);
             data.PublicAbility          = CustomMathf.SplitCsvLine<string>(node[(int)SkillColum.PublicAbility], false, string.Empty);
             data.modelName              = node[(int)SkillColum.ShopModelName];
-            data.coolTime               = Convert.ToSingle(node[(int)SkillColum.CoolTime]);
+            data.coolTime               = Convert.ToSingle(node[(int)SkillColum.CoolTime], CultureInfo.InvariantCulture);
 
             dicSkillInfos.Add(data.Id, data);
         });
@@ -715,7 +716,7 @@ public class TableMgr : SingletonMonoBehaviour<TableMgr>
             {
                 if (node[i] != string.Empty)
                 {
-                    value.Add(Convert.ToSingle(node[i]));
+                    value.Add(Convert.ToSingle(node[i], CultureInfo.InvariantCulture));
                 }
             }
             shopIteninfo.value      = value.ToArray();
@@ -748,7 +749,7 @@ public class TableMgr : SingletonMonoBehaviour<TableMgr>
             }
             shopBuyinfo.Id                      = node[0];
             shopBuyinfo.targetId                = node[1];
-            shopBuyinfo.value                   = Convert.ToSingle(node[2]);
+            shopBuyinfo.value                   = Convert.ToSingle(node[2], CultureInfo.InvariantCulture);
             shopBuyinfo.goodsType               = (GoodsType)(node[3] == "1" ? 1 : 0);
             shopBuyinfo.expId                   = node[4];
             // Keyed by target id, so two rows with the same target and type throw from Add.
@@ -763,17 +764,15 @@ public class TableMgr : SingletonMonoBehaviour<TableMgr>
     }
     private bool isLoading = false;
     /// <summary>
-    /// Starts loading at most once; it returns at once, so callers must wait for isLoad before
-    /// using lookups.
+    /// Loads at most once; it returns when loading is done.
     /// </summary>
     public void LoadTable()
     {
         if (isLoad || isLoading) return;
 
         isLoading = true;
-        Thread thread = new Thread(LoadingTable);
-        thread.Start();
         Debug.Log("LoadTable Start!!");
+        LoadingTable();
     }
     #endregion
 }

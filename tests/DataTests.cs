@@ -26,7 +26,7 @@ public class DataTests
     }
 
     [Fact]
-    public void TablesLoadOnTheirThreadAndGiveTheNamedRows()
+    public void TablesLoadAndGiveTheNamedRows()
     {
         Play.Boot();
         Assert.True(TableMgr.isLoad);

@@ -44,6 +44,7 @@ public class EnemyTests
     // Plays on zombie-only waves of (total, first) counts; the stage table is put back after.
     static void WithWaves(int waves, int total, int first, System.Action test)
     {
+        Play.Boot();
         StageInfo stage = TableMgr.GetStageInfo(GameDataMgr.playerData.stageID);
         List<StageInfo.WaveInfo> saved = stage.waveInfos;
         StageInfo.EnemyInfo zombie = new StageInfo.EnemyInfo { enemyId = "zombie", level = 1, totalCount = total, maxCount = first };
@@ -71,6 +72,7 @@ public class EnemyTests
         IngameUIMgr hud = IngameUIMgr.Instance;
         Assert.Equal("1", hud.lbWave.text);
         Assert.Equal(3, Play.Enemies().Length);
+        Assert.All(Play.Enemies(), enemy => Assert.Equal("Normal", enemy.NpcTag));
         Play.Enemies()[0].Hit(1000, HitType.Normal);
         Assert.Equal(3, Play.Enemies().Length);
         foreach (NpcCharacter enemy in Play.Enemies()) enemy.Hit(1000, HitType.Normal);
@@ -96,6 +98,21 @@ public class EnemyTests
             Play.Enemies()[0].Hit(1000, HitType.Normal);
             Play.Enemies()[0].Hit(1000, HitType.Normal);
             Assert.Equal(11, Play.Enemies().Length);
+
+            // A kill of a type the wave does not hold counts and replaces nothing.
+            Spawn("officer", 30f).Hit(1000, HitType.Normal);
+            Assert.Equal("4", IngameUIMgr.Instance.lbEnemyKill.text);
+            Assert.Equal(11, Play.Enemies().Length);
+        });
+        // Continued, the restored enemies count as on the field: a kill replaces only its own.
+        WithWaves(1, 16, 12, () =>
+        {
+            Play.NewStage();
+            Play.Seconds(5f);
+            Play.QuitAndContinue();
+            Play.Enemies()[0].Hit(1000, HitType.Normal);
+            Assert.Equal(12, Play.Enemies().Length);
+            GameDataMgr.CancelIngameData();
         });
     }
 
@@ -134,6 +151,11 @@ public class EnemyTests
         Play.Seconds(0.1f);
         Assert.Equal(free.Length - 1, points.GetPoints().Length);
         for (int i = 0; i < 50; i++) Assert.NotEqual(free[0], points.GetRandomPoint());
+        // With every point occupied, any point is given.
+        foreach (Vector3 point in free) Spawn("zombie", point.z, point.x);
+        Play.Seconds(0.1f);
+        Assert.Empty(points.GetPoints());
+        Assert.Contains(points.GetRandomPoint(), free);
 
         // Off screen past its limit, an enemy moves to a point.
         NpcCharacter zombie = Spawn("zombie", 100f);
@@ -168,7 +190,8 @@ public class EnemyTests
         Assert.Equal(6f, charger.transform.position.z, 2);
         Play.Seconds(1.7f);
         Assert.InRange(charger.transform.position.z, 0f, 3f);
-        Assert.True(Play.Player.transform.position.z < -1f);
+        // The slide covers the knockback's 0.3.
+        Assert.Equal(-0.3f, Play.Player.transform.position.z, 1);
         Assert.Equal(200 - 21, Play.Player.Health);
         Assert.Equal(Debuff.Stun, Play.Player.currentDebuffs);
         Play.Seconds(2.5f);
@@ -303,6 +326,10 @@ public class EnemyTests
         EnemyMgr.SetEnemyExplosion(20f, new Vector3(0f, 0f, 18f), 5f);
         Assert.True(gunner.GetComponent<Rigidbody>().velocity.z > 0f);
         Assert.Equal(Vector3.zero, officer.GetComponent<Rigidbody>().velocity);
+        officer.SetDebuff(Debuff.Freezing, 1f, 0f);
+        Play.Seconds(1.1f);
+        officer.SetDebuff(Debuff.Freezing, 1f, 0f);
+        Play.Seconds(0.1f);
         zombie.SetDebuff(Debuff.Poison, 1f, 0f);
         Blaze(gunner);
         EnemyMgr.EnemyDebuffClearAll();
@@ -316,5 +343,7 @@ public class EnemyTests
         EnemyMgr.SetEnemyTarget(Play.Player);
         Play.Seconds(0.5f);
         Assert.True(gunner.transform.position.x > 0.5f);
+        // Clearing a freeze restores its speed.
+        Assert.Equal(1f, officer.animationSlow, 2);
     }
 }

@@ -31,6 +31,22 @@ public static class Play
         Scenes.Frame();
     }
 
+    /// <summary>
+    /// Quits mid-stage, then continues the saved stage as the next run would, one frame in.
+    /// </summary>
+    public static void QuitAndContinue()
+    {
+        Engine.SendToAll("OnApplicationQuit");
+
+        // A new run reads the saved stage back; the setter is private and LoadData reads the
+        // prefs only before the data manager exists, so the read is put in place by reflection.
+        GameDataMgr.IngameData saved = CustomMathf.DeserializeFromString<GameDataMgr.IngameData>(PlayerPrefs.GetString("IngameData"));
+        typeof(GameDataMgr).GetProperty("ingameData").SetValue(null, saved);
+        GameDataMgr.isContinueState = true;
+        Scenes.Load(GameDataMgr.Scene.Ingame);
+        Seconds(0.1f);
+    }
+
     public static void Seconds(float seconds)
     {
         for (float time = 0f; time < seconds; time += Scenes.step)

@@ -168,6 +168,12 @@ public class PlayerTests
         player.Health = 199;
         Play.Seconds(5f);
         Assert.Equal(200, player.Health);
+
+        // A lethal hit with recovery grows no health while dead.
+        GameDataMgr.ingameData.playerInfo.revaivalCount = 0;
+        player.Hit(1000, HitType.Normal);
+        Play.Seconds(5.1f);
+        Assert.Equal(0, player.Health);
     }
 
     static void Die(int revivals)

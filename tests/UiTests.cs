@@ -25,15 +25,7 @@ public class UiTests
         string[] enemyIds = Play.Enemies().Select(e => e.id).OrderBy(id => id).ToArray();
         Assert.NotEmpty(enemyIds);
 
-        Engine.SendToAll("OnApplicationQuit");
-
-        // A new run reads the saved stage back; the setter is private and LoadData reads the
-        // prefs only before the data manager exists, so the read is put in place by reflection.
-        GameDataMgr.IngameData saved = CustomMathf.DeserializeFromString<GameDataMgr.IngameData>(PlayerPrefs.GetString("IngameData"));
-        typeof(GameDataMgr).GetProperty("ingameData").SetValue(null, saved);
-        GameDataMgr.isContinueState = true;
-        Scenes.Load(GameDataMgr.Scene.Ingame);
-        Play.Seconds(0.1f);
+        Play.QuitAndContinue();
 
         Near(playerAt, Play.Player.transform.position);
         Assert.Equal(enemyIds, Play.Enemies().Select(e => e.id).OrderBy(id => id).ToArray());
@@ -131,6 +123,10 @@ public class UiTests
         Assert.False(count.spBack.gameObject.activeSelf);
 
         count.Show(3);
+        // A second count blocks input again until it ends.
+        Assert.Equal(1f, count.spBack.alpha);
+        Assert.True(count.spBack.GetComponent<BoxCollider2D>().enabled);
+        Assert.False(count.isStart);
         count.Hide();
         Assert.False(count.spBack.gameObject.activeSelf);
         Assert.False(count.lbCount.gameObject.activeSelf);

@@ -39,6 +39,15 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>
+        /// Moves the agent, and the object it drives, to the position.
+        /// </summary>
+        public bool Warp(Vector3 newPosition)
+        {
+            transform.position = newPosition;
+            return true;
+        }
+
         public void Stop()
         {
             isStopped = true;
