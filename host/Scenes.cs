@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Threading;
 using UnityEngine;
 
 /// <summary>
@@ -59,11 +58,6 @@ public static class Scenes
         GameDataMgr.currentLoadLevel = GameDataMgr.Scene.Logo;
         SingletonMonoBehaviour<TableMgr>.Instance.LoadTable();
         GameDataMgr.LoadData();
-        for (int wait = 0; !TableMgr.isLoad; wait++)
-        {
-            if (wait > 1000) throw new TimeoutException("The tables did not load.");
-            Thread.Sleep(10);
-        }
     }
 
     public static void Load(GameDataMgr.Scene scene)

@@ -74,8 +74,6 @@ public class PlayerCharacter : Character
     private int recovery = 0;
     private int skillLevel;
 
-    IEnumerator recoveryProcess;
-
     public float OverheatMax { get; protected set; }
 	/// <summary>
 	/// Clamped to 0..OverheatMax. Reaching the max locks attacks for 1 second. The
@@ -103,8 +101,6 @@ public class PlayerCharacter : Character
 
         playerController = GetComponent<PlayerController>();
         playerParts = characterParts as PlayerParts;
-
-        recoveryProcess = RecoveryProcess();
 
         isAttackPossibility = true;
 

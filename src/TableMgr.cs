@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using System.IO;
 using System.Linq;
 using System.Globalization;
