@@ -42,7 +42,7 @@ public class AlternativeCharacter : PlayerCharacter {
 
 		// SetTargetPlayerCharacter must run before any hit, since the forwarded health needs the
 		// target.
-		playerParts.WeaponRight.damage = playerSkill.ability.GetValue ( 0, 0 );
+		playerParts.WeaponRight.damage = playerSkill.ability.GetValue ( (int)SkillValue.Deamage, 0 );
 
 	}
 

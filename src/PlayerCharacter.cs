@@ -184,7 +184,7 @@ public class PlayerCharacter : Character
     }
 
     /// <summary>
-    /// ability must be created first, because every step below reads it. Index 3 is MoveSpeed. The
+    /// ability must be created first, because every step below reads it. The
     /// weapon values read WeaponRight, so SetWeapon has to run before this. Input is enabled only
     /// after all stats are applied.
     /// </summary>
@@ -194,7 +194,7 @@ public class PlayerCharacter : Character
 
         HealthFull();
 
-        SetChacterAbility(3);
+        SetChacterAbility((int)Ability.Value.MoveSpeed);
         SetWeaponAbility();
         SetSkillAbility();
 
@@ -202,14 +202,13 @@ public class PlayerCharacter : Character
     }
 
     /// <summary>
-    /// Indices 0, 5 and 6 re-read overheat, attack speed and cooling. SetWeaponValue ignores other
-    /// indices.
+    /// Re-reads overheat, attack speed and cooling. SetWeaponValue ignores other indices.
     /// </summary>
     public void SetWeaponAbility()
     {
-        SetWeaponValue(0);
-        SetWeaponValue(5);
-        SetWeaponValue(6);
+        SetWeaponValue((int)Weapon.Ability.GunValue.Overheat);
+        SetWeaponValue((int)Weapon.Ability.GunValue.AttackSpeed);
+        SetWeaponValue((int)Weapon.Ability.GunValue.Cooling);
     }
 
     public void LevelUp()
@@ -270,18 +269,18 @@ public class PlayerCharacter : Character
 
     private void SetWeaponValue(int index)
     {
-        if(index == 0)
+        if(index == (int)Weapon.Ability.GunValue.Overheat)
         {
             overheatValue = playerParts.WeaponRight.ability.GetValue(Weapon.Ability.GunValue.Overheat);
             overheatIncreaseValue = playerParts.WeaponRight.ability.GetAbilityLevel(2, 0, 1);
         }
-        if(index == 5)
+        if(index == (int)Weapon.Ability.GunValue.AttackSpeed)
         {
             // The stat is a percent. A value of 150 gives an animation speed of 1.5.
             float weaponAS = 1 * playerParts.WeaponRight.ability.GetValue(Weapon.Ability.GunValue.AttackSpeed) * 0.01f;
             playerAnimator.AttackSpeed(weaponAS);
         }
-        if(index == 6)
+        if(index == (int)Weapon.Ability.GunValue.Cooling)
         {
             overheatCool = playerParts.WeaponRight.ability.GetValue(Weapon.Ability.GunValue.Cooling);
         }

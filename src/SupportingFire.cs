@@ -14,7 +14,7 @@ public static class SupportingFire
         // The minigun form stands in for the hidden player while it is on.
         Character player = playerMgr.alternativeCharacter != null ? playerMgr.alternativeCharacter : playerMgr.playerCharacter;
 
-        int damage = new ObjectAbility(PlayerSkill.GetSelectSkillInfo()).GetValue(0, level);
+        int damage = new ObjectAbility(PlayerSkill.GetSelectSkillInfo()).GetValue((int)AlternativeCharacter.SkillValue.Deamage, level);
 
         NpcCharacter[] enemys = EnemyMgr.AreaFindEnemys(player.transform.position, radius, false);
         for (int i = 0; i < enemys.Length; i++)
