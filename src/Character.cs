@@ -18,7 +18,7 @@ public abstract class Character : MonoBehaviour
     public new Transform transform { get; private set; }
     public bool isDead { get; protected set; }
     public AudioSource audioSource { get; private set; }
-    public new CapsuleCollider characterCollider { get; private set; }
+    public CapsuleCollider characterCollider { get; private set; }
 
     /// <summary>
     /// Clamped to 0..1. Setting it also snaps moveSlow and targetMoveSlow to the same value, so any
@@ -251,7 +251,7 @@ public abstract class Character : MonoBehaviour
         {
             // Tick interval shrinks with stacks, from 1.5 s at 1 stack to hitLimit at max. With
             // max 3 and 2 stacks, t = 0.5 and the interval is 0.95 s.
-            float time = Mathf.Lerp(delayTime, hitLimit, (float)(blazeProperty.reiterationCount - 1) / (float)(blazeProperty.maxReiteration - 1));
+            float time = Mathf.Lerp(delayTime, hitLimit, (float)(blazeProperty.reiterationCount - 1) / (blazeProperty.maxReiteration - 1));
 
             // checkTime starts at 9999, so the first tick lands on the first frame.
             if (checkTime > time)
@@ -286,7 +286,7 @@ public abstract class Character : MonoBehaviour
         {
             // Animation speed falls with stacks: 1 stack gives 1, 2 give 0.5, 3 give 0, which is
             // fully frozen. It is only ever lowered here.
-            float speed = Mathf.Lerp(1f, 0f, (float)(freezingProperty.reiterationCount - 1) / (float)(freezingProperty.maxReiteration - 1));
+            float speed = Mathf.Lerp(1f, 0f, (float)(freezingProperty.reiterationCount - 1) / (freezingProperty.maxReiteration - 1));
             if (targetAmimSlow > speed)
             {
                 targetAmimSlow = speed;
@@ -326,7 +326,7 @@ public abstract class Character : MonoBehaviour
         while (durationTime > Time.time - poisonProperty.time && (currentDebuffs & Debuff.Poison) != 0)
         {
             // Same curve as Blaze, but over 5 stacks. 3 stacks give t = 0.5 and a 0.95 s interval.
-            float time = Mathf.Lerp(delayTime, hitLimit, (float)(poisonProperty.reiterationCount - 1) / (float)(poisonProperty.maxReiteration - 1));
+            float time = Mathf.Lerp(delayTime, hitLimit, (float)(poisonProperty.reiterationCount - 1) / (poisonProperty.maxReiteration - 1));
             if (checkTime > time)
             {
                 // Poison has no accuracy spread: every tick uses the strongest damage seen.

@@ -18,9 +18,8 @@ public class IngameOption : MonoBehaviour
 
     void Start()
     {
-        TableMgr tableMgr = TableMgr.Instance;
         // Loads the tables if needed before the labels below read them.
-        tableMgr.LoadTable();
+        TableMgr.Instance.LoadTable();
         lbEffectSound.text = TableMgr.LocalizeString("TNpg");
         lbEffectBackground.text = TableMgr.LocalizeString("LjTH");
         lbContinue.text = TableMgr.LocalizeString("tEh7");

@@ -94,11 +94,8 @@ public class JoystickController : MonoBehaviour
             return;
         }
 
-        var moveVector = Vector3.zero;
-        var directionVector = Vector3.zero;
-
-        moveVector = new Vector3(moveJoystick.Position.x, 0f, moveJoystick.Position.y);
-        directionVector = new Vector3(directionJoystick.Position.x, 0f, directionJoystick.Position.y);
+        var moveVector = new Vector3(moveJoystick.Position.x, 0f, moveJoystick.Position.y);
+        var directionVector = new Vector3(directionJoystick.Position.x, 0f, directionJoystick.Position.y);
 
         // Any off-centre aim stick counts as an attack request.
         isAttack = directionVector != Vector3.zero;

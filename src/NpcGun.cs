@@ -65,7 +65,7 @@ public class NpcGun : NpcRanged {
 			// Adds up to 1.5 degrees of random pitch and yaw spread.
 			GameObject obj = Instantiate( bulletPrefab, startPoint + shootDir * startOffset,
 			                             transform.rotation * Quaternion.Euler( Random.Range( -coneAngle, coneAngle ), Random.Range( -coneAngle, coneAngle ), 0 )
-			                            ) as GameObject;
+			                            );
 			BulletController bullet = obj.GetComponent<BulletController>();
 			bullet.speed = bulletSpeed;
 			

@@ -18,7 +18,7 @@ public class NpcProjectiles : NpcRanged {
 	}
 
 	void ProjectileFinish ( Vector3 pos ) {
-		var obj = Instantiate( fragment, pos, Quaternion.identity ) as GameObject;
+		var obj = Instantiate( fragment, pos, Quaternion.identity );
 		var fire = obj.GetComponent<EffectAciderGround>();
 		fire.SetEffect ( 0.5f, damage );
 	}
