@@ -17,9 +17,9 @@ public class NpcExplosion : NpcCharacter {
 	void DeadEffect() {
 		isDead = true;
 
-		Projector legAction = GetComponentInChildren <Projector> ();
+		Projector projector = GetComponentInChildren <Projector> ();
 		// Assumes the prefab has a Projector child.
-		legAction.enabled = false;
+		projector.enabled = false;
 
 		audioSource.PlayOneShot( ResourceMgr.GetSound(explosionSound) );
 
